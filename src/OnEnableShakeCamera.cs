@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OnEnableShakeCamera : MonoBehaviour
+{
+    void OnEnable()
+    {
+        GameManager.Instance.ShakeCamera();
+    }
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class TriggerKiller : MonoBehaviour {
+    public LayerMask mask = -1;
+    private float damageRate = 0.15f;
+    private float nextDamage;
+    public bool useHitpoints;
+    public bool destroyerKillsMe;
+    public int hitpoints = 5;
+    public bool overkill;
+    public bool countEnemyHits;
+    private int enemyHits;
+
+    public bool useTriggerStay;
+    private float stayed;
+    public float stayTreshold = 0.9f;
+
+    void Start() {
+        enemyHits = 0;
+    }
+
+    void OnTriggerEnter(Collider other) {
+        if ((mask.value & 1 << other.gameObject.layer) != 0) {
+            // Always true, so hits reduce hitpoints whenever useHitpoints is set.
+            bool kilsaus = true;
+
+            // Entering resets the stay timer for the stay-based mode.
+            stayed = 0f;
+
+            // Enter hits are spaced by damageRate (0.15 s) and skipped entirely in stay mode.
+            if ( useTriggerStay || Time.time < nextDamage ) {
+                return;
+            }
+            nextDamage = Time.time + damageRate;
+            // The hit object must carry a Hitpoints component.
+            other.gameObject.GetComponent<Hitpoints>().GotHit(1, "Bullet");
+
+            if (kilsaus && useHitpoints) {
+                hitpoints--;
+                if (hitpoints < 1) {
+                    this.gameObject.SetActive(false);
+                }
+            }
+        }
+    }
+
+    void OnTriggerStay(Collider other) {
+        if (useTriggerStay && (mask.value & 1 << other.gameObject.layer) != 0) {
+            
+            // The stay time adds up across all touching colliders and is never reset after the
+            // threshold, so it then costs a hitpoint every frame.
+            stayed += Time.deltaTime;
+            if (stayed < stayTreshold) {
+                return;
+            }
+
+            if (useHitpoints) {
+                hitpoints--;
+                if (hitpoints < 1) {
+                    this.gameObject.SetActive(false);
+                }
+            }
+        }
+    }
+}
