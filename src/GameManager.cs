@@ -243,6 +243,7 @@ public class GameManager : MonoBehaviour {
 
 		WriteWaveEndInfo (string.Empty);
 		GeneralManager.Instance.GameStart();
+		if (PlayerPrefs.HasKey("DebugStartPowerup")){PowerupPicked(PlayerPrefs.GetString("DebugStartPowerup"));}
 		if (SoundManager.Instance != null){
 			SoundManager.Instance.PlayAmbient(true);
 		}

@@ -861,7 +861,8 @@ public class GeneralManager : MonoBehaviour {
 	}
 
 	public float getUnlockPercent() {
-		return Random.value;
+		float last = PlayerPrefs.GetInt("LastUnlockWaveWas");
+		return PlayerPrefs.HasKey("NextUnlockWaveIs") ? Mathf.Clamp01((PlayerPrefs.GetInt("CumulativeWaveCount") - last) / (PlayerPrefs.GetInt("NextUnlockWaveIs") - last)) : 0f;
 	}
 
 	/// <summary>
