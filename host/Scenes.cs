@@ -679,10 +679,7 @@ public static class Scenes
 
         GameObject marker = Make("Marker", prefabs);
         Mesh(marker);
-        AnimRotator spin = marker.AddComponent<AnimRotator>();
-        spin.y = 360f;
-        spin.duration = 1f;
-        spin.myLoop = LoopType.Incremental;
+        Spin(marker, 0.25f, -1);
         pooler.marker = marker;
 
         GameObject pickup = Make("Powerup", prefabs);
@@ -765,11 +762,12 @@ public static class Scenes
         return killer;
     }
 
-    static AnimRotator Spin(GameObject go, float duration, int loops)
+    /// <summary>RotateMode.Fast turns the short way, so a spin is quarter turns added up by Incremental loops.</summary>
+    static AnimRotator Spin(GameObject go, float quarterTurn, int loops)
     {
         AnimRotator spin = go.AddComponent<AnimRotator>();
-        spin.y = 360f;
-        spin.duration = duration;
+        spin.y = 90f;
+        spin.duration = quarterTurn;
         spin.loopCount = loops;
         spin.myLoop = LoopType.Incremental;
         spin.stopAtGameOver = true;
@@ -833,16 +831,16 @@ public static class Scenes
         pooler.laserSword.AddComponent<StoppedWhenActive>();
         GameObject laser = Make("Laser", pooler.laserSword.transform);
         Killer(laser, new Vector3(3f, 6f, 240f));
-        Spin(laser, 2f, 1);
+        Spin(laser, 0.5f, 4);
 
         pooler.blade = Effect(prefabs, "Blade", 6f);
         Follow(pooler.blade, false);
         GameObject edge = Make("Edge", pooler.blade.transform);
         Killer(edge, new Vector3(3f, 6f, 80f));
-        Spin(edge, 0.5f, -1);
+        Spin(edge, 0.125f, -1);
 
         pooler.grid = Effect(prefabs, "Grid", 6f);
-        Spin(pooler.grid, 8f, -1);
+        Spin(pooler.grid, 2f, -1);
         for (int i = -1; i <= 1; i++)
         {
             Killer(Make("GridX" + (i + 1), pooler.grid.transform), new Vector3(240f, 6f, 2f)).transform.localPosition = new Vector3(0f, 0f, i * 60f);
