@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
         Console.SetOut(log);
         Engine.Reset();
+        UnityEngine.Random.InitState(1);
     }
 
     public void Dispose()
