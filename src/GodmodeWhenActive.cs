@@ -6,7 +6,8 @@ using UnityEngine;
 public class GodmodeWhenActive : MonoBehaviour {
 
 	void OnEnable () {
-		GameManager.Instance.ToggleGodmode(true);
+		// An end time that never comes, so GameManager's godmode timer does not cancel it.
+		GameManager.Instance.AddGodmode(Mathf.Infinity);
 	}
 
 	void OnDisable () {

@@ -64,6 +64,8 @@ public class StagePooler : MonoBehaviour
     private List<GameObject> uncommonStagePieces = new List<GameObject>();
     private List<GameObject> specialPieces = new List<GameObject>();
     private List<GameObject> busyGos = new List<GameObject>();
+    // Uncommon and unique pieces leave their lists when handed out; DestroyStage still removes them.
+    private List<GameObject> handedOut = new List<GameObject>();
 
     //--------------------------------------------------------------------------------------------
     void StoreBasePieces()
@@ -231,6 +233,7 @@ public class StagePooler : MonoBehaviour
 
                 // Set time
                 nextUncommonAt = Time.timeSinceLevelLoad + 9.0f;
+                handedOut.Add(temp);
 
                 // Return
                 return temp;
@@ -253,6 +256,7 @@ public class StagePooler : MonoBehaviour
 
                 // Remove
                 specialPieces.RemoveAt(i);
+                handedOut.Add(temp);
 
                 // Return
                 return temp;
@@ -291,6 +295,11 @@ public class StagePooler : MonoBehaviour
         }
 
         specialPieces = new List<GameObject>();
+
+        foreach (GameObject piece in handedOut)
+        {
+            Destroy(piece);
+        }
 
         takenGridPoints = new List<Vector2>();
         busyGos = new List<GameObject>();
