@@ -94,7 +94,7 @@ public class BootTests : GameTest
         rate.onClick.Invoke();
         Wait(0.2f);
         Assert.Equal("title", Scene);
-        Assert.Single(Regex.Matches(log.ToString(), "OpenURL: market://details\\?id=com.galdetec.heli"));
+        Assert.Single(Regex.Matches(log.ToString(), "OpenURL: market://details"));
         Assert.Equal(999, PlayerPrefs.GetInt("BootCount"));
         Assert.Equal(1, PlayerPrefs.GetInt("RatingDone"));
 

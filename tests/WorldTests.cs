@@ -66,4 +66,21 @@ public class WorldTests : GameTest
         Assert.Single(OfKind("CrashSite"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void SpecialObjectsShowOnTilesLaidAfter45SecondsOfPlay()
+    {
+        StartGame();
+        // No waves and a craft that stays put: only the time played counts.
+        Object.FindObjectOfType<SpawnWavesMaster>().enabled = false;
+        Craft.GetComponent<Rigidbody>().isKinematic = true;
+        Wait(46f);
+        Assert.Empty(OfKind("Tower"));
+        Craft.transform.position = new Vector3(0f, 74f, 400f);
+        Wait(0.5f);
+        GameObject radar = OfKind("Tower").Single().specialObjects[0];
+        Assert.True(radar.activeInHierarchy);
+        Assert.Contains(radar, Game.mySecondaryTargets);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
