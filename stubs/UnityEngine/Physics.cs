@@ -230,7 +230,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int AllLayers = -1;
-        public const int DefaultRaycastLayers = -5;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         static HashSet<long> touching = new HashSet<long>();

@@ -14,7 +14,6 @@ namespace UnityEngine
         static readonly Regex richText = new Regex("</?(color|b|i|size)(=[^>]*)?>");
 
         public static void Log(object message) { Console.WriteLine(richText.Replace(message == null ? "Null" : message.ToString(), string.Empty)); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log("ERROR: " + message); }
         public static void LogException(Exception exception)
         {
@@ -197,8 +196,8 @@ namespace UnityEngine
     public static class Input
     {
         static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
-        static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
-        static bool[] mouse = new bool[3], mousePrevious = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+        static bool[] mouse = new bool[3], mousePrevious = new bool[3], mouseDown = new bool[3];
         static Vector3 mousePos;
         static Touch[] current = new Touch[0];
         static Vector2[] fed = new Vector2[0];
@@ -207,12 +206,8 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
-        public static bool GetButton(string button) { return GetKey(ButtonKey(button)); }
         public static bool GetButtonDown(string button) { return GetKeyDown(ButtonKey(button)); }
-        public static bool GetButtonUp(string button) { return GetKeyUp(ButtonKey(button)); }
 
         public static float GetAxis(string axis)
         {
@@ -221,11 +216,8 @@ namespace UnityEngine
             return 0f;
         }
 
-        public static float GetAxisRaw(string axis) { return GetAxis(axis); }
-
         public static bool GetMouseButton(int button) { return mouse[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
         public static Vector3 mousePosition { get { return mousePos; } }
 
         public static int touchCount { get { return current.Length; } }
@@ -287,13 +279,10 @@ namespace UnityEngine
         {
             pressed = new HashSet<KeyCode>(held);
             pressed.ExceptWith(previous);
-            released = new HashSet<KeyCode>(previous);
-            released.ExceptWith(held);
             previous = new HashSet<KeyCode>(held);
             for (int i = 0; i < mouse.Length; i++)
             {
                 mouseDown[i] = mouse[i] && !mousePrevious[i];
-                mouseUp[i] = !mouse[i] && mousePrevious[i];
                 mousePrevious[i] = mouse[i];
             }
             Touch[] next = new Touch[fed.Length];
@@ -317,11 +306,9 @@ namespace UnityEngine
             held.Clear();
             previous.Clear();
             pressed.Clear();
-            released.Clear();
             mouse = new bool[3];
             mousePrevious = new bool[3];
             mouseDown = new bool[3];
-            mouseUp = new bool[3];
             mousePos = Vector3.zero;
             current = new Touch[0];
             fed = new Vector2[0];

@@ -85,7 +85,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Renderer : Component
@@ -101,12 +100,6 @@ namespace UnityEngine
                 if (m_Material == null) m_Material = new Material((Shader)null);
                 return m_Material;
             }
-            set { m_Material = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
             set { m_Material = value; }
         }
     }
@@ -143,7 +136,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration = 5f;
-        public bool playOnAwake = true;
         [NonSerialized] bool playing;
         [NonSerialized] public float time;
 
@@ -181,7 +173,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public class Camera : Behaviour
@@ -243,9 +234,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake = true;
         [NonSerialized] bool playing;
         [NonSerialized] bool paused;
         [NonSerialized] float endsAt;
