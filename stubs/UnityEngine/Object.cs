@@ -25,7 +25,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public SpaceAttribute() { }
         public SpaceAttribute(float height) { }
     }
 
@@ -91,12 +90,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity, parent); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, true, position, rotation); }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -156,7 +151,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        public static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation, Transform parent)
+        public static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject sourceGo = original as GameObject;
@@ -180,17 +175,8 @@ namespace UnityEngine
             root.name = sourceGo.name + "(Clone)";
             Transform t = root.transform;
             t.m_LocalScale = sourceGo.transform.localScale;
-            if (parent != null)
-            {
-                t.SetParentSilently(parent);
-                t.m_LocalPosition = sourceGo.transform.localPosition;
-                t.m_LocalRotation = sourceGo.transform.localRotation;
-            }
-            else
-            {
-                t.m_LocalPosition = placed ? position : sourceGo.transform.position;
-                t.m_LocalRotation = placed ? rotation.normalized : sourceGo.transform.rotation;
-            }
+            t.m_LocalPosition = placed ? position : sourceGo.transform.position;
+            t.m_LocalRotation = placed ? rotation.normalized : sourceGo.transform.rotation;
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);

@@ -54,8 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-
         public void AddForce(Vector3 f, ForceMode mode)
         {
             if (m_IsKinematic) return;
@@ -67,8 +65,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: m_Velocity += f; break;
             }
         }
-
-        public void AddRelativeTorque(Vector3 t) { AddRelativeTorque(t, ForceMode.Force); }
 
         public void AddRelativeTorque(Vector3 t, ForceMode mode)
         {
@@ -93,16 +89,6 @@ namespace UnityEngine
             float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
             Vector3 dir = distance > 0f ? away / distance : Vector3.up;
             AddForce(dir * explosionForce * falloff, mode);
-        }
-
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
-        {
-            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
-        }
-
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-        {
-            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
         }
 
         internal void Integrate(float dt)

@@ -57,21 +57,10 @@ namespace UnityEngine
         public Shader shader;
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Color color = Color.white;
 
         public Material(Shader shader) { this.shader = shader; }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            mainTextureOffset = source.mainTextureOffset;
-            color = source.color;
-            foreach (KeyValuePair<int, float> p in source.floats) floats[p.Key] = p.Value;
-        }
-
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
 
         public float GetFloat(int nameID)
         {
@@ -148,9 +137,6 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Targets(withChildren)) ps.playing = true;
         }
 
-        public void Stop() { Stop(true, ParticleSystemStopBehavior.StopEmitting); }
-        public void Stop(bool withChildren) { Stop(withChildren, ParticleSystemStopBehavior.StopEmitting); }
-
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             foreach (ParticleSystem ps in Targets(withChildren))
@@ -172,12 +158,10 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public Color color = Color.white;
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
@@ -221,7 +205,6 @@ namespace UnityEngine
             PlayerPrefs.SetInt(Key, index);
         }
 
-        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
     }
 
     public class AudioClip : Object
