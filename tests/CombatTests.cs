@@ -6,15 +6,6 @@ using Xunit;
 
 public class CombatTests : GameTest
 {
-    static void WaitUntil(Func<bool> done, float seconds = 15f)
-    {
-        for (float t = 0f; !done(); t += Engine.Step)
-        {
-            Assert.True(t < seconds, "timed out");
-            Engine.Frame();
-        }
-    }
-
     static T[] Active<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
 
     /// <summary>A wave's first enemy type, held still where the test puts it.</summary>

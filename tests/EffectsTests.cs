@@ -13,13 +13,6 @@ public class EffectsTests : GameTest
         return ((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Where(g => g.name == name).ToArray();
     }
 
-    /// <summary>Runs frames until the condition holds, at most ten seconds of them.</summary>
-    static void Until(Func<bool> condition)
-    {
-        for (int i = 0; i < 600 && !condition(); i++) Engine.Frame();
-        Assert.True(condition());
-    }
-
     [Fact]
     public void TitleLogoAndHudAnimate()
     {
@@ -36,7 +29,7 @@ public class EffectsTests : GameTest
 
         StartGame();
         Transform info = GameObject.Find("Infoboard").transform;
-        Until(() => Text("Infoboard") == "* WAVE 1 *");
+        WaitUntil(() => Text("Infoboard") == "* WAVE 1 *", 10f);
         Wait(0.3f);
         Assert.InRange(info.localScale.x, 1.15f, 1.2f);
         Wait(0.4f);
@@ -60,11 +53,11 @@ public class EffectsTests : GameTest
         GeneralManager.Instance.AddItemToPowerupPool("SHIELD");
         StartGame(heli: 1);
         LineRenderer beam = Craft.GetComponentInChildren<LineRenderer>();
-        Until(() => beam.enabled);
+        WaitUntil(() => beam.enabled, 10f);
         Assert.Equal(9, beam.positionCount);
         Assert.Equal(beam.transform.position, beam.GetPosition(0));
 
-        Until(() => GameObject.Find("BigFlash(Clone)") != null);
+        WaitUntil(() => GameObject.Find("BigFlash(Clone)") != null, 10f);
         Transform cam = Camera.main.transform;
         Engine.Frame();
         Assert.InRange(Vector3.Distance(cam.localPosition, new Vector3(0f, 200f, 0f)), 0.01f, 2.8f);
@@ -82,7 +75,7 @@ public class EffectsTests : GameTest
         string[] textures = Enumerable.Range(0, 18).Select(i => { Engine.Frame(); return ring.material.mainTexture.name; }).Distinct().OrderBy(n => n).ToArray();
         Assert.Equal(new[] { "border 1", "border 2", "border 3" }, textures);
 
-        Until(() => GameObject.Find("Powerup(Clone)") != null);
+        WaitUntil(() => GameObject.Find("Powerup(Clone)") != null, 10f);
         PowerUp pickup = GameObject.Find("Powerup(Clone)").GetComponent<PowerUp>();
         Renderer hint = pickup.transform.Find("OffscreenHint").GetComponent<Renderer>();
         Engine.Frame();
@@ -143,7 +136,7 @@ public class EffectsTests : GameTest
 
         Func<GameObject[]> cops = () => Active("ENEMY_0").Concat(Active("ENEMY_1")).Concat(Active("ENEMY_2")).ToArray();
         GameObject[] before = cops();
-        Until(() => cops().Length > before.Length);
+        WaitUntil(() => cops().Length > before.Length, 10f);
         Transform cop = cops().Except(before).Single().transform;
         Assert.Equal(110f, Vector3.Distance(cop.position, Craft.transform.position), 2);
         Assert.Equal(1f, Vector3.Dot(cop.forward, (Craft.transform.position - cop.position).normalized), 3);

@@ -6,15 +6,6 @@ using Xunit;
 
 public class FlightTests : GameTest
 {
-    static void WaitUntil(Func<bool> done, float seconds = 15f)
-    {
-        for (float t = 0f; !done(); t += Engine.Step)
-        {
-            Assert.True(t < seconds, "timed out");
-            Engine.Frame();
-        }
-    }
-
     static void DoubleTap(float gap = 0.1f)
     {
         Host.Execute("tap");

@@ -40,6 +40,16 @@ public abstract class GameTest : IDisposable
     }
 
     protected static void Wait(float seconds) { Host.Wait(seconds); }
+
+    /// <summary>Runs frames until done holds; fails after the given seconds of them.</summary>
+    protected static void WaitUntil(Func<bool> done, float seconds = 15f)
+    {
+        for (float t = 0f; !done(); t += Engine.Step)
+        {
+            Assert.True(t < seconds, "timed out");
+            Engine.Frame();
+        }
+    }
     protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
     protected static void Click(string name) { Assert.True(Host.Click(name), "no button " + name); }
 

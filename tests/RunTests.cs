@@ -5,22 +5,13 @@ using Xunit;
 
 public class RunTests : GameTest
 {
-    static void WaitUntil(Func<bool> done, float seconds = 20f)
-    {
-        for (float t = 0f; !done(); t += Engine.Step)
-        {
-            Assert.True(t < seconds, "timed out");
-            Engine.Frame();
-        }
-    }
-
     /// <summary>From the stage menu: the start wave moved by the given steps, the first craft, into the run.</summary>
     void Go(int waveSteps)
     {
         for (int i = 0; i < Math.Abs(waveSteps); i++) Click(waveSteps > 0 ? "WaveNext" : "WavePrev");
         Click("Next");
         Click("Go");
-        WaitUntil(() => Scene == "game" && Game.isGameStarted());
+        WaitUntil(() => Scene == "game" && Game.isGameStarted(), 20f);
     }
 
     void StartAtWave(int wave)
@@ -53,7 +44,7 @@ public class RunTests : GameTest
     {
         Click(button);
         Assert.Equal("blank", Scene);
-        WaitUntil(() => Scene == "game" && Game.isGameStarted() && !Game.isGameOver());
+        WaitUntil(() => Scene == "game" && Game.isGameStarted() && !Game.isGameOver(), 20f);
     }
 
     [Fact]
@@ -61,7 +52,7 @@ public class RunTests : GameTest
     {
         PlayerPrefs.SetInt("CumulativeWaveCount", 2);
         StartGame();
-        WaitUntil(() => Game.getCurrentWave() == 2 && Game.getAliveEnemyCount() > 1);
+        WaitUntil(() => Game.getCurrentWave() == 2 && Game.getAliveEnemyCount() > 1, 20f);
         int enemies = Game.getAliveEnemyCount();
         Game.HurtPlayer(5);
         Engine.Frame();
@@ -111,13 +102,13 @@ public class RunTests : GameTest
     public void ContinueResumesAtTheWaveReachedOncePerRun()
     {
         StartGame();
-        WaitUntil(() => Game.getCurrentWave() == 2);
+        WaitUntil(() => Game.getCurrentWave() == 2, 20f);
         Die();
         Assert.Equal("WAVE 2", Text("GameOverSubText"));
         Reloaded("Continue");
         Assert.Contains("MainosManager: rewarded video", log.ToString());
         Assert.Equal(1f / 3f, Game.wavesProgress.value);
-        WaitUntil(() => Game.getAliveEnemyCount() > 0);
+        WaitUntil(() => Game.getAliveEnemyCount() > 0, 20f);
         Assert.Equal("* WAVE 2 *", Text("Infoboard"));
         Assert.Equal(2, Game.getCurrentWave());
         Die();
@@ -130,11 +121,11 @@ public class RunTests : GameTest
     public void ContinueIsNotOfferedBeforeWaveTwoOrAfterAWin()
     {
         StartGame();
-        WaitUntil(() => Game.getCurrentWave() == 1);
+        WaitUntil(() => Game.getCurrentWave() == 1, 20f);
         Die();
         Assert.Null(GameObject.Find("Continue"));
         Click("Menu");
-        WaitUntil(() => Scene == "select");
+        WaitUntil(() => Scene == "select", 20f);
         Go(2);
         Fight();
         WaitUntil(() => Game.gameOverPanel.activeSelf, 5f);
@@ -156,7 +147,7 @@ public class RunTests : GameTest
         Fight();
         WaitUntil(() => Game.gameOverPanel.activeSelf, 5f);
         Click("Retry");
-        WaitUntil(() => Scene == "select");
+        WaitUntil(() => Scene == "select", 20f);
         Assert.True(GameManager.Instance == null);
         Assert.Equal(0, Engine.ExceptionCount);
     }
@@ -165,21 +156,21 @@ public class RunTests : GameTest
     public void StartWaveIsClampedToTheStageAndAContinueOverridesIt()
     {
         StartAtWave(5);
-        WaitUntil(() => Game.getAliveEnemyCount() > 0);
+        WaitUntil(() => Game.getAliveEnemyCount() > 0, 20f);
         Assert.Equal("* FINAL WAVE *", Text("Infoboard"));
         Assert.Equal(3, Game.getCurrentWave());
         Die();
         Click("Menu");
-        WaitUntil(() => Scene == "select");
+        WaitUntil(() => Scene == "select", 20f);
         Go(-3);
         Fight(3);
         Die();
         Reloaded("Continue");
-        WaitUntil(() => Game.getAliveEnemyCount() > 0);
+        WaitUntil(() => Game.getAliveEnemyCount() > 0, 20f);
         Assert.Equal(3, Game.getCurrentWave());
         Die();
         Reloaded("Retry");
-        WaitUntil(() => Game.getAliveEnemyCount() > 0);
+        WaitUntil(() => Game.getAliveEnemyCount() > 0, 20f);
         Assert.Equal("* WAVE 2 *", Text("Infoboard"));
         Die();
         Assert.NotNull(GameObject.Find("Continue"));
