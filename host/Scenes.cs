@@ -105,14 +105,14 @@ public static class Scenes
         return prefabs;
     }
 
-    static Camera MainCamera(Transform parent, Vector3 localPosition)
+    static Camera MainCamera(Transform parent, Vector3 localPosition, bool followOrtho = true)
     {
         GameObject go = Make("Main Camera", parent);
         go.tag = "MainCamera";
         go.transform.localPosition = localPosition;
         go.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
         Camera cam = go.AddComponent<Camera>();
-        go.AddComponent<SetOrthoSize>();
+        if (followOrtho) go.AddComponent<SetOrthoSize>();
         return cam;
     }
 
@@ -546,7 +546,9 @@ public static class Scenes
         GameObject camRoot = Make("CameraRoot");
         camRoot.transform.position = new Vector3(0f, gm.flightHeight, 0f);
         gm.mainCamRoot = camRoot.transform;
-        Camera cam = MainCamera(camRoot.transform, new Vector3(0f, 200f, 0f));
+        // The game camera holds the portrait size as its scene value, so CameraZoom can zoom it after a win.
+        Camera cam = MainCamera(camRoot.transform, new Vector3(0f, 200f, 0f), false);
+        cam.orthographicSize = GeneralManager.Instance.currentOrtho();
         gm.cameraShake = cam.gameObject.AddComponent<Shake>();
         SleekRenderPostProcess post = cam.gameObject.AddComponent<SleekRenderPostProcess>();
         post.settings = ScriptableObject.CreateInstance<SleekRenderSettings>();

@@ -94,7 +94,7 @@ public class RunTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("StageWasUnlocked"));
         Assert.Equal(3, PlayerPrefs.GetInt("BestWave"));
         Assert.Contains("GPManager: achievement YOUR_STAGE_CLEAR_ACHIEVEMENT_ID progress 100", log.ToString());
-        Assert.True(Camera.main.orthographicSize < ortho);
+        Assert.True(Camera.main.orthographicSize < (ortho + 50f) / 2f);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
