@@ -34,7 +34,7 @@ public class Border : MonoBehaviour
 
     private Vector3 currentOrigo;
 
-    private Vector3 velocity = Vector3.zero;
+    private Vector3[] velocity;
     private float smoothTime = 0.55f;
     private float yVelocity = 0.0f;
 
@@ -44,6 +44,7 @@ public class Border : MonoBehaviour
     void Start()
     {
         markers = new System.Collections.Generic.List<GameObject>();
+        velocity = new Vector3[count];
         for (int i = 0; i < count; i++)
         {
             GameObject gm = Instantiate(borderMarker);
@@ -196,7 +197,7 @@ public class Border : MonoBehaviour
             // Markers glide to a ring of twice the radius (360 by default) around the player, with
             // a smooth time of 0.55 s.
             Vector3 goTo = currentOrigo + (direction * radius * 2);
-            Vector3 newPos = Vector3.SmoothDamp(markers[i].transform.position, goTo, ref velocity, smoothTime);
+            Vector3 newPos = Vector3.SmoothDamp(markers[i].transform.position, goTo, ref velocity[i], smoothTime);
 
             markers[i].transform.position = newPos;
             current += 360f / count;

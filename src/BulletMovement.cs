@@ -11,6 +11,7 @@ public class BulletMovement : MonoBehaviour
     public bool powerupBullet, enemy, missile, closestEnemy, homing, justRotate;
 
     public float maxHomingSpeed = 10;
+    private float setMaxHomingSpeed;
     private float initHomingSpeed = 3.0f;
     private float homingSpeed = 3.5f;
     public float homingDelay = 0.5f;
@@ -35,13 +36,13 @@ public class BulletMovement : MonoBehaviour
     private float acceleration = 10f;
     public float waveAmplitude = 15, waveSpeed = 20;
 
+    void Awake()
+    {
+        setMaxHomingSpeed = maxHomingSpeed;
+    }
+
     void OnEnable()
     {
-        // A non-homing bullet gets zero turn speed, and the zero stays on this instance across
-        // later enables.
-        if (!homing)
-            maxHomingSpeed = 0;
-
         frozen = false;
 
         // Plain player bullets take speed, homing and laser settings from the pool's current state
@@ -52,6 +53,9 @@ public class BulletMovement : MonoBehaviour
             homing = ObjectPooler.current.isPlayerBulletHoming();
             laser = ObjectPooler.current.isPlayerBulletLaser();
         }
+
+        // A non-homing bullet gets zero turn speed; a homing one gets its set turn speed back.
+        maxHomingSpeed = homing ? setMaxHomingSpeed : 0;
 
         // A laser spawns tmp in its place and deactivates at once. None of the launch setup below
         // runs.

@@ -56,7 +56,8 @@ public class ButtonHelper : MonoBehaviour {
 
 		// Hide every mesh first so exactly one stays visible after browsing.
 		foreach (GameObject go in meshes)
-			go.SetActive (false);
+			if (go != null)
+				go.SetActive (false);
 		
 		int d = GeneralManager.Instance.getChosenHeli ();
 		// An out-of-range chosen index falls back to the first mesh instead of throwing.

@@ -34,7 +34,7 @@ public class CirclePos : MonoBehaviour {
 			Shuffle();
 		}
 		
-		Quaternion rotation = Quaternion.Euler(0, rotations[x], 0);
+		Quaternion rotation = Quaternion.Euler(0, r1, 0);
 		Vector3 direction = rotation * Vector3.forward;
 		// Position is radius units from the player along the chosen angle, e.g. angle 90 with
 		// radius 110 puts it 110 units along +x.

@@ -17,7 +17,7 @@ public class CurrentVisibility : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Invisibility time is only counted when removal is enabled and after the object was seen
-		// once.
+		// once; the object is removed once it has been out of view longer than removeAfter.
 		if(!removeNotVisible)
 			return;
 		
@@ -26,6 +26,11 @@ public class CurrentVisibility : MonoBehaviour {
 			if(!isVisible)
 			{
 				secondsBeenNotVisible += Time.deltaTime;
+				if(secondsBeenNotVisible > removeAfter)
+				{
+					Reset();
+					gameObject.SetActive(false);
+				}
 			}
 		}
 	}
@@ -54,8 +59,7 @@ public class CurrentVisibility : MonoBehaviour {
 		if(doDebug)
 			Debug.Log("<color=#FF00FFFF>"+gameObject.name+" became invisible</color>");
 		
-		// Removal is checked only when the object leaves view, so the counted time is the time
-		// before the latest becoming visible reset.
+		// Removal is also checked in Update, while the time out of view is counted.
 		if(removeNotVisible && firstTimeSeen)
 		{
 			if(secondsBeenNotVisible > removeAfter)

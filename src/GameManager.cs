@@ -2004,10 +2004,13 @@ public class GameManager : MonoBehaviour {
 
 	IEnumerator LaunchOneByOne()
 	{
-		Debug.Log("Launch " + myEnemyTargets.Count + " missiles");
-		for(int i=0; i<myEnemyTargets.Count; i++)
+		// The list is copied because hits can remove enemies from myEnemyTargets during the waits.
+		List<GameObject> currentTargets = new List<GameObject>(myEnemyTargets);
+		Debug.Log("Launch " + currentTargets.Count + " missiles");
+		for(int i=0; i<currentTargets.Count; i++)
 		{
-			HomingMissile(playerTransform.position, myEnemyTargets[i].transform);
+			if(currentTargets[i]!=null && currentTargets[i].activeSelf)
+				HomingMissile(playerTransform.position, currentTargets[i].transform);
 			yield return new WaitForSeconds(0.1f);
 		}
 		launchingBusy = false;
@@ -2101,7 +2104,8 @@ public class GameManager : MonoBehaviour {
 
 	public void AddGodmode(float dur)
 	{
-		godmodeEndsAt = Time.time + dur;
+		// A godmode already on keeps its later end.
+		godmodeEndsAt = isGodmode ? Mathf.Max(godmodeEndsAt, Time.time + dur) : Time.time + dur;
 		ToggleGodmode(true);
 	}
 

@@ -8,12 +8,13 @@ public class ObjectDestroyer : MonoBehaviour {
 	private bool isDone;
 	
     void OnEnable () {
+        float wait = lifespan;
         if (randomize) {
-            // Each enable shortens the stored lifespan again, so repeated reuse keeps reducing it.
-            lifespan = Random.Range(lifespan/2f, lifespan);
+            // Each enable draws a fresh time from the set lifespan, which itself stays unchanged.
+            wait = Random.Range(lifespan/2f, lifespan);
         }
         // Deactivates rather than destroys, so pooled objects can be reused.
-        Invoke("Destroy", lifespan );
+        Invoke("Destroy", wait );
 	}
 	
 	void Destroy() {

@@ -40,8 +40,8 @@ public class ResolutionPreset : MonoBehaviour
 				// In portrait the long side goes to height.
 				Screen.SetResolution(setHeightSmallest, setWidthBiggest, true); // w, h
 			}
-			// Screen.width may still show the old size until the next frame.
-			string rece = Screen.width + "x" + Screen.height;
+			// Screen.width may still show the old size until the next frame, so the size asked for is stored.
+			string rece = (biggest > smallest) ? setWidthBiggest + "x" + setHeightSmallest : setHeightSmallest + "x" + setWidthBiggest;
 			PlayerPrefs.SetString("CurrentResolution", rece);
 
 		}

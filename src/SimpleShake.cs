@@ -14,10 +14,14 @@ public class SimpleShake : MonoBehaviour {
 	private int posIndex;
 	
 	void OnEnable () {
-		// Rest position is captured on each enable, so the object must be at rest then.
+		// Rest position is captured on each enable; OnDisable puts the object back there.
 		originalPos = transform.localPosition;
 		
 		CreateRandomPositions();
+	}
+
+	void OnDisable () {
+		transform.localPosition = originalPos;
 	}
 	
 	void Update () {

@@ -130,7 +130,8 @@ public class SpawnWavesMaster : MonoBehaviour {
             // Shown wave number is one-based and adds previous endless laps, e.g. index 2 on the
             // second lap of 5 waves gives 8.
             int disp = currentWave+1+endlessModeAdd;
-            if (disp < waveCount) {
+            // Waves after the first endless lap are announced by their number too.
+            if (disp < waveCount || endlessModeAdd > 0) {
                 GameManager.Instance.WriteInfo("* WAVE "+ disp + " *");
             }
             else {

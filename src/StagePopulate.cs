@@ -121,8 +121,9 @@ public class StagePopulate : MonoBehaviour {
 		if (!starterPiece) {
 			if (waitForVisit == true && visited == false) {
 				if (Time.time > waitingEndsAt) {
-					// Clearing the flag lets the distance cull below run on the next check.
-					waitForVisit = false; // aktivoi tästä taaksepäin prosessointi
+					// Counting the tile as visited lets the distance cull below run on the next check;
+					// OnEnable clears it again for a reused tile.
+					visited = true; // aktivoi tästä taaksepäin prosessointi
 				}
 
 			} else {

@@ -47,12 +47,13 @@ public class TriggerKiller : MonoBehaviour {
     void OnTriggerStay(Collider other) {
         if (useTriggerStay && (mask.value & 1 << other.gameObject.layer) != 0) {
             
-            // The stay time adds up across all touching colliders and is never reset after the
-            // threshold, so it then costs a hitpoint every frame.
+            // The stay time adds up across all touching colliders; each threshold reached costs one
+            // hitpoint and starts the count again.
             stayed += Time.deltaTime;
             if (stayed < stayTreshold) {
                 return;
             }
+            stayed = 0f;
 
             if (useHitpoints) {
                 hitpoints--;

@@ -240,6 +240,15 @@ public class CombatTests : GameTest
         Assert.True(life.blinker.enabled);
         Wait(0.8f);
         Assert.False(shot.activeSelf);
+
+        // A craft with a homing gun: the same pooled bullet, aimed away, turns to the enemy it is given.
+        Craft.GetComponentInChildren<PlayerGun>().enabled = false;
+        pool.PlayerBulletSettings(70, 1, true, false);
+        left = b.hp;
+        shot.GetComponent<BulletMovement>().SetHoming(b.transform);
+        Fire(shot, from, Vector3.left);
+        Wait(2f);
+        Assert.Equal(left - 1, b.hp);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -68,6 +68,14 @@ public class EffectsTests : GameTest
         Wait(0.1f);
         Assert.NotEqual(spark, sparks.localPosition);
         Assert.InRange(sparks.localPosition.magnitude, 0f, 3f);
+        // A reused explosion shakes its sparks about their rest position again.
+        for (int i = 0; i < 10; i++)
+        {
+            explosion.SetActive(false);
+            explosion.SetActive(true);
+            Engine.Frame();
+        }
+        Assert.InRange(sparks.localPosition.magnitude, 0f, 3f);
         Wait(0.3f);
         Assert.Equal(new Vector3(0f, 200f, 0f), cam.localPosition);
 
@@ -142,6 +150,38 @@ public class EffectsTests : GameTest
         Assert.Equal(1f, Vector3.Dot(cop.forward, (Craft.transform.position - cop.position).normalized), 3);
         Wait(2.5f);
         Assert.Equal(3, cops().Length);
+
+        // As a scene may set them: a flare with a random lifespan, reused many times, and a mark
+        // removed after a second out of view.
+        GameObject flare = null;
+        CurrentVisibility mark = null;
+        Engine.Build(() =>
+        {
+            flare = Scenes.Make("Flare");
+            ObjectDestroyer life = flare.AddComponent<ObjectDestroyer>();
+            life.lifespan = 2f;
+            life.randomize = true;
+            mark = Scenes.Make("Mark").AddComponent<CurrentVisibility>();
+            mark.gameObject.AddComponent<MeshRenderer>();
+            mark.transform.position = Craft.transform.position;
+            mark.removeNotVisible = true;
+            mark.removeAfter = 1f;
+        });
+        for (int i = 0; i < 30; i++)
+        {
+            flare.SetActive(false);
+            flare.SetActive(true);
+        }
+        Wait(0.1f);
+        Assert.True(mark.isVisible);
+        mark.transform.position += new Vector3(0f, 0f, 2000f);
+        Wait(0.9f);
+        Assert.True(flare.activeSelf);
+        Assert.True(mark.gameObject.activeSelf);
+        Wait(0.3f);
+        Assert.False(mark.gameObject.activeSelf);
+        Wait(1f);
+        Assert.False(flare.activeSelf);
 
         string folder = Path.Combine(Path.GetTempPath(), "capture-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);

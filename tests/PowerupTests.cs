@@ -161,6 +161,25 @@ public class PowerupTests : GameTest
         Hitpoints crossed = Target(craft.position + Vector3.right * 90f, 5);
         Engine.Frame();
         Assert.Equal(4, crossed.hp);
+        // A killer in stay mode, as a scene may set it, loses one hitpoint each time the stay reaches its threshold.
+        TriggerKiller stay = null;
+        Hitpoints held = Target(craft.position + Vector3.back * 1000f, 5);
+        Engine.Build(() =>
+        {
+            GameObject go = Scenes.Make("StayKiller");
+            go.transform.position = held.transform.position;
+            BoxCollider box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(20f, 20f, 20f);
+            stay = go.AddComponent<TriggerKiller>();
+            stay.mask = 1 << Scenes.EnemyLayer;
+            stay.useTriggerStay = true;
+            stay.useHitpoints = true;
+            stay.hitpoints = 3;
+        });
+        Wait(1f);
+        Assert.True(stay.gameObject.activeSelf);
+        Assert.Equal(2, stay.hitpoints);
         Use("ROW");
         Assert.Equal(new[] { -1f, 1f }, Active("Row(Clone)").Select(r => Mathf.Round(Vector3.Dot(r.transform.forward, craft.right))).OrderBy(d => d));
         int flying = ((GameObject[])Object.FindObjectsOfType(typeof(GameObject))).Count(g => g.layer == Scenes.CraftBulletLayer);
