@@ -753,7 +753,7 @@ public static class Scenes
         return follow;
     }
 
-    static TriggerKiller Killer(GameObject go, Vector3 size)
+    public static TriggerKiller Killer(GameObject go, Vector3 size)
     {
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;

@@ -166,13 +166,8 @@ public class PowerupTests : GameTest
         Hitpoints held = Target(craft.position + Vector3.back * 1000f, 5);
         Engine.Build(() =>
         {
-            GameObject go = Scenes.Make("StayKiller");
-            go.transform.position = held.transform.position;
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(20f, 20f, 20f);
-            stay = go.AddComponent<TriggerKiller>();
-            stay.mask = 1 << Scenes.EnemyLayer;
+            stay = Scenes.Killer(Scenes.Make("StayKiller"), new Vector3(20f, 20f, 20f));
+            stay.transform.position = held.transform.position;
             stay.useTriggerStay = true;
             stay.useHitpoints = true;
             stay.hitpoints = 3;
