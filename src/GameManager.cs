@@ -2088,7 +2088,12 @@ public class GameManager : MonoBehaviour {
 
 	public void ToggleGodmode(bool status)
 	{
-
+		// A running shield keeps the godmode it gave until it ends.
+		if(!status && Time.time < shieldEndsAt)
+		{
+			godmodeEndsAt = shieldEndsAt;
+			return;
+		}
 
 		if(player && player.GetComponent<BoxCollider>())
 		{

@@ -56,6 +56,8 @@ public class SpawnWavesMaster : MonoBehaviour {
             }
             else {
                 startFromWave = GeneralManager.Instance.getStartWave();
+                // A fresh run gets its own continue, however the last run was left.
+                GeneralManager.Instance.ResetContinueCount();
             }
             GeneralManager.Instance.ContinueDone();
         }

@@ -191,6 +191,11 @@ public class PowerupTests : GameTest
         Wait(0.5f);
         Assert.Equal(200f, Craft.GetComponent<Rigidbody>().velocity.magnitude, 1);
         Assert.False(Craft.GetComponent<BoxCollider>().enabled);
+        // A shield taken during the amok keeps the craft untouchable after the amok ends.
+        Game.ActivateShield(6f);
+        Wait(3f);
+        Assert.True(Game.isShieldActive());
+        Assert.False(Craft.GetComponent<BoxCollider>().enabled);
         Use("SLOWMO");
         Assert.Equal(0.3f, Time.timeScale);
         Assert.Equal(Scenes.PowerupNames.OrderBy(n => n), used.OrderBy(n => n));

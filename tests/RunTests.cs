@@ -114,6 +114,13 @@ public class RunTests : GameTest
         Die();
         Assert.Null(GameObject.Find("Continue"));
         Assert.NotNull(GameObject.Find("Retry"));
+        // A new run started from the menu gets its own continue.
+        Click("Menu");
+        WaitUntil(() => Scene == "select", 20f);
+        Go(1);
+        WaitUntil(() => Game.getCurrentWave() == 2, 20f);
+        Die();
+        Assert.NotNull(GameObject.Find("Continue"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -706,6 +706,7 @@ namespace UnityEngine
         static void DoLoad(string name)
         {
             pendingScene = null;
+            SceneManager.Unload();
             // Objects that scripts make while the old scene goes (OnDisable, OnDestroy) go with it.
             for (int pass = 0; pass < 4; pass++)
             {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement (a load takes effect at the end of the
-// frame; the host builds each scene from sceneLoaded) and UnityEngine.Analytics (events are logged).
+// frame; the old scene counts as unloaded while its objects go; the host builds each scene from
+// sceneLoaded) and UnityEngine.Analytics (events are logged).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine.Events;
@@ -11,6 +12,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+        public bool isLoaded { get; internal set; }
     }
 
     public static class SceneManager
@@ -23,7 +25,10 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
 
-        internal static void SetActive(string name) { active = new Scene { name = name }; }
+        internal static void SetActive(string name) { active = new Scene { name = name, isLoaded = true }; }
+
+        /// <summary>The scene going away no longer counts as loaded while its objects are disabled.</summary>
+        internal static void Unload() { active.isLoaded = false; }
 
         internal static void RaiseLoaded()
         {
