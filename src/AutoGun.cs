@@ -132,7 +132,7 @@ public class AutoGun : MonoBehaviour
                 for (int i = 0; i < myRotations.Length; i++)
                 {
                     var rot = Quaternion.Euler(0f, myRotations[i] + rotSeed, 0f);
-                    Vector3 rotatedVector = rot * (base.transform.forward);
+                    Vector3 rotatedVector = rot * transform.forward;
                     CreateBullet(gunTransform.position, Quaternion.LookRotation(rotatedVector));
                 }
 

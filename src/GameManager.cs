@@ -120,21 +120,21 @@ public class GameManager : MonoBehaviour {
 	}
 
 	#region PLAYER MOVEMENT
-	int playerSpeed = (int)60;
+	int playerSpeed = 60;
 
-	float rotSpeed = (float)220;
+	float rotSpeed = 220;
 
 	int playerFiringRange = 10000;
 
 	int specialBombRadius = 120;
 
-	float acceleration = (float)4.7;
+	float acceleration = 4.7f;
 
 	Quaternion wantedRot = Quaternion.LookRotation (Vector3.forward);
 	Vector3 wantedVelo = Vector3.zero;
 	Vector3 wantedCameraPos = Vector3.zero;
 
-	public float flightHeight = (float)74;
+	public float flightHeight = 74;
 	int maxTargets = 4;
 	float minFingerDistance = 80;
 	float maxFingerDistance = 480;
@@ -143,7 +143,7 @@ public class GameManager : MonoBehaviour {
 	float dashTimeLeft =  0.095f;
 	float dashDuration = 0.095f;
 	int dashLength = 80;
-	float specialWeaponFireRate = (float)1.5;
+	float specialWeaponFireRate = 1.5f;
 	float rotDir;
 	float bothPressedTimer;
 
@@ -207,11 +207,11 @@ public class GameManager : MonoBehaviour {
 
 		if (directionArrow == null)
 		{
-			directionArrow = Instantiate (arrowPrefab) as Transform;
+			directionArrow = Instantiate (arrowPrefab);
 			directionArrow.gameObject.SetActive (false);
 		}
 
-		player = Instantiate (playerPrefabs[GeneralManager.Instance.getChosenHeli()], Vector3.up * flightHeight, Quaternion.identity) as GameObject;
+		player = Instantiate (playerPrefabs[GeneralManager.Instance.getChosenHeli()], Vector3.up * flightHeight, Quaternion.identity);
 		player.name = "PELAAJA";
 		HUDPanel.SetActive(true);
 		gameOverPanel.SetActive (false);
@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour {
 
 		Timescore();
 
-		rotDir = (float)0;
+		rotDir = 0;
 		// While the border pushes the craft back, steering input is ignored so MovePlayer's
 		// heading is not overridden.
 		if(!crossedTheLine)
@@ -403,7 +403,7 @@ public class GameManager : MonoBehaviour {
 				}
 
 				float speedMultiplier = (float)1;
-				wantedVelo = playerTransform.forward * (float)playerSpeed * speedMultiplier;
+				wantedVelo = playerTransform.forward * playerSpeed * speedMultiplier;
 
 				if(Input.GetAxis("Horizontal")!=0 || Input.GetAxis("Vertical")!=0)
 				{
@@ -418,14 +418,14 @@ public class GameManager : MonoBehaviour {
 			if(rotDir != 0 && !doDash)
 			{
 				friction = Mathf.Lerp(friction, 0.4f, Time.deltaTime * 7);
-				float amokMult = (float)1;
+				float amokMult = 1;
 				// Amok or stopped doubles the turn rate. Example: 220 * 1.05 * 2 = 462.
 				if(amok || stopped)
 				{
 					amokMult = 2;
 				}
 				if(!gameOver && gameStarted)
-					playerSteer.Steer(rotDir,  (float)rotSpeed * muuttujaY * amokMult);
+					playerSteer.Steer(rotDir,  rotSpeed * muuttujaY * amokMult);
 			}
 			else
 			{
@@ -587,7 +587,7 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public void MovePlayer(Vector3 dir)
 	{
-		dir.y = (float)0;
+		dir.y = 0;
 		Quaternion newRot = Quaternion.LookRotation(dir, Vector3.up);
 		playerTransform.rotation = Quaternion.Slerp(playerTransform.rotation, newRot, Time.deltaTime * 5);
 		wantedVelo = dir;
@@ -604,14 +604,14 @@ public class GameManager : MonoBehaviour {
 
 	public void ShakeCamera()
 	{
-		cameraShake.ShakeMe((float)2.8, (float)0.4);
+		cameraShake.ShakeMe(2.8f, 0.4f);
 	}
-	float muuttujaX = (float)1;
-	float muuttujaY = (float)1;
+	float muuttujaX = 1;
+	float muuttujaY = 1;
 	#region SPECIAL
 	public void LoadSpecialWeapon()
 	{
-		specialWeaponLoaded = (int)specialWeaponMax;
+		specialWeaponLoaded = specialWeaponMax;
 	}
 	#endregion
 
@@ -673,7 +673,7 @@ public class GameManager : MonoBehaviour {
 	float blinkRate = 0.04f;
 	public void Vignette(float setVignetteDuration)
 	{
-		vignetteDuration = (float)setVignetteDuration;
+		vignetteDuration = setVignetteDuration;
 		if(cameraPostProcess != null)
 		{
 			StartCoroutine(DoVignette());
@@ -728,7 +728,7 @@ public class GameManager : MonoBehaviour {
 	{
 		if(Time.time + duration > shieldEndsAt)
 		{
-			shieldEndsAt = Time.time + (float)duration;
+			shieldEndsAt = Time.time + duration;
 			// Example: ActivateShield(4) gives shieldType (int)(4 / 2f) = 2.
 			shieldType = (int)(duration / 2f);
 			AddGodmode(duration);
@@ -980,7 +980,7 @@ public class GameManager : MonoBehaviour {
 
 		if(GPManager.Instance != null)
 		{
-			GPManager.Instance.ReportScore("YOUR_LEADERBOARD_ID", long.Parse(currentWave.ToString()));
+			GPManager.Instance.ReportScore("YOUR_LEADERBOARD_ID", currentWave);
 		}
 	
 
@@ -1943,7 +1943,7 @@ public class GameManager : MonoBehaviour {
 		{
 			newTarget = Camera.main.WorldToScreenPoint(playerTransform.position + playerTransform.forward*50);
 		}
-		newTarget.z = (float)0;
+		newTarget.z = 0;
 
 		crosshair.position = Vector3.Lerp(crosshair.position, newTarget, 9 * Time.deltaTime);
 	}
@@ -2200,7 +2200,7 @@ public class GameManager : MonoBehaviour {
 
 	float currentTimeScale = 1;
 	float regularTimeScale = 1;
-	float bulletTimeScale = (float)0.3;
+	float bulletTimeScale = 0.3f;
 	bool bulletTime = false;
 	float bulletTimeEnd = 0;
 	float origFixedDeltaTime = 0.02f;

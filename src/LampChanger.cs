@@ -10,10 +10,10 @@ public class LampChanger : MonoBehaviour
         GameObject lightrig = GameObject.Find(myLightName);
         if (lightrig != null)
         {
-            Destroy(lightrig.gameObject);
+            Destroy(lightrig);
         }
 
-        GameObject myLight = (GameObject)Instantiate(lamp);
+        GameObject myLight = Instantiate(lamp);
         myLight.name = myLightName;
 
         Destroy(this);

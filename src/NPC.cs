@@ -242,7 +242,7 @@ public class NPC : MonoBehaviour
             return;
         }
 
-        GameObject missile = (GameObject)Instantiate(myBullet);
+        GameObject missile = Instantiate(myBullet);
         Vector3 newPos = bulletStartPoint.position;
         newPos.y = GameManager.Instance.getPlayerPos().y;
         missile.transform.position = newPos;

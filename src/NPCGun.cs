@@ -28,7 +28,7 @@ public class NPCGun : MonoBehaviour
             return;
         }
 
-        GameObject missile = (GameObject)Instantiate(myBullet);
+        GameObject missile = Instantiate(myBullet);
         Vector3 newPos = transform.position;
         newPos.y = GameManager.Instance.getPlayerPos().y;
         missile.transform.position = newPos;

@@ -42,7 +42,7 @@ public class PowerupData {
 
 	public bool isActive () {
 		// State is derived from time each call, so expiry needs no update loop.
-		active = (Time.time < activationEnds) ? true : false;
+		active = Time.time < activationEnds;
 		return active;
 	}
 

@@ -56,7 +56,7 @@ public class Salama : MonoBehaviour {
 		lineRenderer.SetPosition(0, a.position);
 		// Interior points lie at i/count along the line plus an offset; end points stay exact.
 		for (int i=1; i <count -1; i++) {
-			lineRenderer.SetPosition(i, a.position + diff*(float)i/(float)count + randomPos[posIndex]);
+			lineRenderer.SetPosition(i, a.position + diff*i/count + randomPos[posIndex]);
 			posIndex++;
 			if (posIndex >= randomPosCount) {
 				posIndex = 0;

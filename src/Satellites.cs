@@ -46,7 +46,7 @@ public class Satellites : MonoBehaviour {
 		// suodin listaa, joka elää oman elämänsä
 		for (int i=0; i<count; i++) {
 			// Clones are not parented, so they must be destroyed by hand in DestroySatellites.
-			GameObject cloned = (GameObject)Instantiate(prefab);
+			GameObject cloned = Instantiate(prefab);
 			cloned.name = "satellite_" + i;
 			tinyFuckers.Add(cloned);
 		}

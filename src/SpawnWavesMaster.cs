@@ -89,7 +89,7 @@ public class SpawnWavesMaster : MonoBehaviour {
     /// clear.
     /// </summary>
     void Spawn() {
-        if ((Time.time < nextWaveAt)) {
+        if (Time.time < nextWaveAt) {
             return;
         }
         // After a wave's last spawn, either waits for survivors to die or goes straight on when
@@ -147,7 +147,7 @@ public class SpawnWavesMaster : MonoBehaviour {
         enemyID++;
         spawnTargetScript.NextPos();
         GameObject spawnedPrefab = Instantiate(waves[currentWave].enemyPrefab[currentEnemyIndex],
-                spawnTarget.position, spawnTarget.rotation) as GameObject;
+                spawnTarget.position, spawnTarget.rotation);
 
         string enemyName = waves[currentWave].enemyPrefab[currentEnemyIndex].name;
         spawnedPrefab.name = "enemy_ID"+enemyID+"__"+currentEnemyIndex+" _"+ enemyName;

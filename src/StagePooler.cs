@@ -50,7 +50,7 @@ public class StagePooler : MonoBehaviour
     void Start()
     {
         // Initialize the distance
-        haivytysEtaisyys = (float)gridSplit() * (float)gridSize * 1.6f;
+        haivytysEtaisyys = gridSplit() * gridSize * 1.6f;
         haivytysEtaisyys *= haivytysEtaisyys;
 
         // The origin is taken by the starter piece, and RemoveGridPoint never frees it.

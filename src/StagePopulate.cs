@@ -211,7 +211,7 @@ public class StagePopulate : MonoBehaviour {
 
 	void Tarkista (int x, int z) {
 		Vector2 check = new Vector2(transform.position.x+x, transform.position.z+z);
-		vapaa = (StagePooler.current.isTaken(check)) ? false : true;
+		vapaa = !StagePooler.current.isTaken(check);
 	}
 
 	void Create (int x, int z) {
@@ -239,7 +239,7 @@ public class StagePopulate : MonoBehaviour {
 		// The point is registered after activation, so isTaken reports this cell as used from now
 		// on.
 		StagePooler.current.AddGridPoint(new Vector2(newStage.transform.position.x, newStage.transform.position.z));
-		newStage.gameObject.name = newName;
+		newStage.name = newName;
 	}
 
 	void PerObject () {
