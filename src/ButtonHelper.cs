@@ -97,13 +97,11 @@ public class ButtonHelper : MonoBehaviour {
 	/// </summary>
 	public void RewardedAd()
 	{
-		string amekki = "ContinueClicked";
-
 		Dictionary<string,object> hashtable = new Dictionary<string,object>();
 		hashtable.Add("Stage", GeneralManager.Instance.getStageName(GeneralManager.Instance.getCurrentStageIndex()));
 		// Needs a live GameManager; this button is only usable during a game.
 		hashtable.Add("Wave", GameManager.Instance.getCurrentWave());
-		Analytics.CustomEvent (amekki, hashtable);
+		Analytics.CustomEvent ("ContinueClicked", hashtable);
 		MainosManager.Instance.ShowRewardBasedVideo ();
 	}
 	

@@ -16,7 +16,7 @@ public class FPSDisplay : MonoBehaviour
 	
 	void OnGUI()
 	{
-		int w = Screen.width, h = Screen.height;
+		int h = Screen.height;
 		GUIStyle style = new GUIStyle();
 		
 		// Box is centred horizontally at the bottom of the screen.
@@ -25,7 +25,6 @@ public class FPSDisplay : MonoBehaviour
 		// Font size is 2 percent of screen height, e.g. 20 at 1000 pixels.
 		style.fontSize = h * 2 / 100;
 		style.normal.textColor = new Color (0.1f, 0.0f, 0.5f, 1.0f);
-		float msec = deltaTime * 1000.0f;
 		float fps = 1.0f / deltaTime;
 		float fps1 = Mathf.Round(fps);
 		string text = fps1 + " FPS";

@@ -402,8 +402,7 @@ public class GameManager : MonoBehaviour {
 					muuttujaY = 0.55f;
 				}
 
-				float speedMultiplier = (float)1;
-				wantedVelo = playerTransform.forward * playerSpeed * speedMultiplier;
+				wantedVelo = playerTransform.forward * playerSpeed;
 
 				if(Input.GetAxis("Horizontal")!=0 || Input.GetAxis("Vertical")!=0)
 				{

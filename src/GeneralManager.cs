@@ -668,15 +668,13 @@ public class GeneralManager : MonoBehaviour {
 	void Load() {
 		if (PlayerPrefs.HasKey("HeliSaves") && PlayerPrefs.GetString("HeliSaves").Length > 1) {
 			Debug.Log("Loading saved data...");
-			List<PowerupData> saveLlist = new List<PowerupData>();
-			saveLlist = PlayerPrefsSerializer.Load<List<PowerupData>>("HeliSaves");
-			powerupPool = new List<PowerupData>(saveLlist);
+			List<PowerupData> saveList = PlayerPrefsSerializer.Load<List<PowerupData>>("HeliSaves");
+			powerupPool = new List<PowerupData>(saveList);
 		}
 
 		if (PlayerPrefs.HasKey("StageSaves") && PlayerPrefs.GetString("StageSaves").Length > 1) {
 			Debug.Log("Loading saved data2...");
-			List<StageData> saveList = new List<StageData>();
-			saveList = PlayerPrefsSerializer.Load<List<StageData>>("StageSaves");
+			List<StageData> saveList = PlayerPrefsSerializer.Load<List<StageData>>("StageSaves");
 			stageList = new List<StageData>(saveList);
 		}
 	}
@@ -699,8 +697,7 @@ public class GeneralManager : MonoBehaviour {
 			PlayerPrefs.SetInt("LastUnlockWaveWas", currentWaveCount);
 			// The next unlock is expected 7 waves after this one, matching the 7-wave spacing in
 			// CheckPowerupUnlocks.
-			int alsoSaveInArrey   = currentWaveCount + 7;
-			PlayerPrefs.SetInt("NextUnlockWaveIs",  alsoSaveInArrey);
+			PlayerPrefs.SetInt("NextUnlockWaveIs",  currentWaveCount + 7);
 			//lisätään kertalistaan
 			thisRoundUnlocks.Add(pName); // tutkitaan gameoveritilassa
 		}

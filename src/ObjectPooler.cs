@@ -79,7 +79,7 @@ public class ObjectPooler : MonoBehaviour
 
     public void DebugTrail(Transform myParent)
     {
-        GameObject trail = Instantiate(debugTrail, myParent.position, Quaternion.identity);
+        Instantiate(debugTrail, myParent.position, Quaternion.identity);
     }
     void Awake()
     {
@@ -433,7 +433,6 @@ public class ObjectPooler : MonoBehaviour
     /// </summary>
     public GameObject GetBigOne(Vector3 pos)
     {
-        GameObject bigOne = Instantiate(bigFlash, pos, Quaternion.identity);
-        return bigOne;
+        return Instantiate(bigFlash, pos, Quaternion.identity);
     }
 }

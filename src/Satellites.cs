@@ -80,8 +80,6 @@ public class Satellites : MonoBehaviour {
 			wantedOrigo = GameManager.Instance.getPlayerPos();
 		}
 
-		float lastRadius = 0;
-
 		foreach (GameObject gTemp in tinyFuckers) {
 			if (gTemp.activeSelf == true) {
 			 	// Each slot trails the one before by 0.35 of phase, and offset grows even for

@@ -21,9 +21,6 @@ public class TriggerKiller : MonoBehaviour {
 
     void OnTriggerEnter(Collider other) {
         if ((mask.value & 1 << other.gameObject.layer) != 0) {
-            // Always true, so hits reduce hitpoints whenever useHitpoints is set.
-            bool kilsaus = true;
-
             // Entering resets the stay timer for the stay-based mode.
             stayed = 0f;
 
@@ -35,7 +32,7 @@ public class TriggerKiller : MonoBehaviour {
             // The hit object must carry a Hitpoints component.
             other.gameObject.GetComponent<Hitpoints>().GotHit(1, "Bullet");
 
-            if (kilsaus && useHitpoints) {
+            if (useHitpoints) {
                 hitpoints--;
                 if (hitpoints < 1) {
                     this.gameObject.SetActive(false);
