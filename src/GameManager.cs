@@ -387,19 +387,19 @@ public class GameManager : MonoBehaviour {
 					rotDir = 1;
 				}
 
-				// While turning, muuttujaX climbs toward 4 and muuttujaY toward 1.05. The larger
-				// muuttujaX lengthens the SmoothDamp time below, so speed settles more slowly in a
-				// turn, while muuttujaY raises the turn rate. Releasing snaps them back to 1 and
-				// 0.55.
+				// While turning, speedDamping climbs toward 4 and turnRateFactor toward 1.05. The
+				// larger speedDamping lengthens the SmoothDamp time below, so speed settles more
+				// slowly in a turn, while turnRateFactor raises the turn rate. Releasing snaps them
+				// back to 1 and 0.55.
 				if(rotDir!=0)
 				{
-					muuttujaX = Mathf.Lerp(muuttujaX, 4, Time.deltaTime * muuttujaX);
-					muuttujaY = Mathf.Lerp(muuttujaY, 1.05f, Time.deltaTime * 3 * muuttujaY);
+					speedDamping = Mathf.Lerp(speedDamping, 4, Time.deltaTime * speedDamping);
+					turnRateFactor = Mathf.Lerp(turnRateFactor, 1.05f, Time.deltaTime * 3 * turnRateFactor);
 				}
 				else
 				{
-					muuttujaX = 1;
-					muuttujaY = 0.55f;
+					speedDamping = 1;
+					turnRateFactor = 0.55f;
 				}
 
 				wantedVelo = playerTransform.forward * playerSpeed;
@@ -424,7 +424,7 @@ public class GameManager : MonoBehaviour {
 					amokMult = 2;
 				}
 				if(!gameOver && gameStarted)
-					playerSteer.Steer(rotDir,  rotSpeed * muuttujaY * amokMult);
+					playerSteer.Steer(rotDir,  rotSpeed * turnRateFactor * amokMult);
 			}
 			else
 			{
@@ -436,11 +436,11 @@ public class GameManager : MonoBehaviour {
 		DoubleTap();
 
 
-		// Amok and stopped replace the normal smoothed velocity. SmoothDamp time is muuttujaX /
+		// Amok and stopped replace the normal smoothed velocity. SmoothDamp time is speedDamping /
 		// acceleration, e.g. 1 / 4.7 ≈ 0.21 s when flying straight.
 		if(!amok && !stopped)
 		{
-			playerRb.velocity = Vector3.SmoothDamp (playerRb.velocity, wantedVelo,  ref velocity, 1/acceleration * muuttujaX);
+			playerRb.velocity = Vector3.SmoothDamp (playerRb.velocity, wantedVelo,  ref velocity, 1/acceleration * speedDamping);
 		}
 		if(amok)
 		{
@@ -605,8 +605,8 @@ public class GameManager : MonoBehaviour {
 	{
 		cameraShake.ShakeMe(2.8f, 0.4f);
 	}
-	float muuttujaX = 1;
-	float muuttujaY = 1;
+	float speedDamping = 1;
+	float turnRateFactor = 1;
 	#region SPECIAL
 	public void LoadSpecialWeapon()
 	{
@@ -1897,9 +1897,9 @@ public class GameManager : MonoBehaviour {
 
 	private void FreezeAllBullets()
 	{
-		GameObject[] gameObject = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		GameObject[] allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 		
-		foreach (GameObject go in gameObject)
+		foreach (GameObject go in allObjects)
 		{
 			// Bullets are recognised only by sitting on layer 11. The search covers every object
 			// in the scene.
@@ -1916,9 +1916,9 @@ public class GameManager : MonoBehaviour {
 
 	private void DestroyAllBullets()
 	{
-		GameObject[] gameObject = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		GameObject[] allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 		
-		foreach (GameObject go in gameObject)
+		foreach (GameObject go in allObjects)
 		{
 			if(go.layer == 11)
 			{

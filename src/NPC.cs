@@ -182,9 +182,9 @@ public class NPC : MonoBehaviour
 
     void CheckDistance()
     {
-        Vector3 sqrDist = (GameManager.Instance.getPlayerPos() - transform.position);
-        float dist = sqrDist.sqrMagnitude;
-        if (dist < closeDistance * closeDistance)
+        Vector3 toPlayer = (GameManager.Instance.getPlayerPos() - transform.position);
+        float sqrDist = toPlayer.sqrMagnitude;
+        if (sqrDist < closeDistance * closeDistance)
         {
             close = true;
         } else
@@ -196,9 +196,9 @@ public class NPC : MonoBehaviour
     void CheckBorderDistance()
     {
         float curBorder = GameManager.Instance.getCurrentBorderRadius()+3; //+x use to widen
-        Vector3 sqrDist = (GameManager.Instance.getCurrentOrigo()  - transform.position);
-        float dist = sqrDist.sqrMagnitude;
-        if (dist > curBorder * curBorder)
+        Vector3 toOrigo = (GameManager.Instance.getCurrentOrigo()  - transform.position);
+        float sqrDist = toOrigo.sqrMagnitude;
+        if (sqrDist > curBorder * curBorder)
         {   
             GetComponent<Hitpoints>().GotHit(999, "CheckBorderDistance");
         }

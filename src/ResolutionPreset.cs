@@ -29,10 +29,10 @@ public class ResolutionPreset : MonoBehaviour
 			// 4/3 = 1.33x1
 			// 16/9 = 1.7777x1
 			// 16/10 = 1.6x1
-			float template = tempBig / tempSml;
+			float aspectRatio = tempBig / tempSml;
 
 			// Example: 2560x1440 gives ratio 1.777, so 1280x720.
-			int setHeightSmallest = (int)Mathf.Round(setWidthBiggest/template);
+			int setHeightSmallest = (int)Mathf.Round(setWidthBiggest/aspectRatio);
 			Debug.Log("RESO: " + setWidthBiggest + " : " + setHeightSmallest);
 			if (biggest > smallest) {
 				Screen.SetResolution(setWidthBiggest, setHeightSmallest, true); // w, h
@@ -41,8 +41,8 @@ public class ResolutionPreset : MonoBehaviour
 				Screen.SetResolution(setHeightSmallest, setWidthBiggest, true); // w, h
 			}
 			// Screen.width may still show the old size until the next frame, so the size asked for is stored.
-			string rece = (biggest > smallest) ? setWidthBiggest + "x" + setHeightSmallest : setHeightSmallest + "x" + setWidthBiggest;
-			PlayerPrefs.SetString("CurrentResolution", rece);
+			string resolution = (biggest > smallest) ? setWidthBiggest + "x" + setHeightSmallest : setHeightSmallest + "x" + setWidthBiggest;
+			PlayerPrefs.SetString("CurrentResolution", resolution);
 
 		}
 		
