@@ -73,11 +73,11 @@ public class Border : MonoBehaviour
 
         if (kuristus)
         {
-            // Radius eases toward 1 and the centre follows the player at height 74. This mode
+            // Radius eases toward 1 and the centre follows the player at flight height. This mode
             // overrides shrinking and retreat, and this class never clears it.
             dynamicRadius = Mathf.Lerp(dynamicRadius, 1, Time.deltaTime * 2f);
             Vector3 magnetTo = GameManager.Instance.getPlayerTransform().position;
-            magnetTo.y = 74f;
+            magnetTo.y = GameManager.Instance.flightHeight;
             currentOrigo = Vector3.Lerp(currentOrigo, magnetTo, Time.deltaTime * 5f);
             MoveMarkers();
             return;
